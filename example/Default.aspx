@@ -21,14 +21,15 @@
 
     void Page_PreRender(object sender, EventArgs e)
     {
+        bool[] open = Open;
         var rows = new System.Collections.ArrayList();
         int hideBelow = int.MaxValue;
         for (int i = 0; i < Texts.Length; i++)
         {
             if (Levels[i] > hideBelow) continue;
-            hideBelow = Open[i] ? int.MaxValue : Levels[i];
+            hideBelow = open[i] ? int.MaxValue : Levels[i];
             bool hasChildren = i + 1 < Texts.Length && Levels[i + 1] > Levels[i];
-            rows.Add(new { Index = i, Text = Texts[i], Level = Levels[i], Expanded = Open[i], HasChildren = hasChildren });
+            rows.Add(new { Index = i, Text = Texts[i], Level = Levels[i], Expanded = open[i], HasChildren = hasChildren });
         }
         Grid.DataSource = rows;
         Grid.DataBind();
