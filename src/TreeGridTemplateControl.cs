@@ -182,21 +182,21 @@ namespace TreeGridListHelper
 
     public class ClickEventArgs : EventArgs
     {
-        private bool _expanded;
-        private int index;
+        private bool expanded;
+        private int rowIndex;
 
-        public ClickEventArgs(int _index, bool expanded)
+        public ClickEventArgs(int rowIndex, bool expanded)
             : base()
         {
-            this.index = _index;
-            this._expanded = expanded;
+            this.rowIndex = rowIndex;
+            this.expanded = expanded;
         }
 
         public bool Expanded
         {
             get
             {
-                return this._expanded;
+                return this.expanded;
             }
         }
 
@@ -204,7 +204,7 @@ namespace TreeGridListHelper
         {
             get
             {
-                return this.index;
+                return this.rowIndex;
             }
         }
     }
