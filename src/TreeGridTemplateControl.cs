@@ -68,13 +68,12 @@ namespace TreeGridListHelper
             }
         }
 
-        private string nodeIndent
+        private string NodeIndent
         {
             get
             {
                 // Each level adds 10px, plus 10px at level 0: level 2 gives (2 + 1) * 10 = 30px.
-                int nodeIndent = (this.Level + 1) * 10;
-                return nodeIndent.ToString();
+                return ((this.Level + 1) * 10).ToString();
             }
         }
 
@@ -149,7 +148,7 @@ namespace TreeGridListHelper
 
                 // Style attributes apply only to the next begin tag, so these must stay right
                 // before the div they indent.
-                writer.AddStyleAttribute(HtmlTextWriterStyle.PaddingLeft, this.nodeIndent + "px");
+                writer.AddStyleAttribute(HtmlTextWriterStyle.PaddingLeft, this.NodeIndent + "px");
                 writer.RenderBeginTag(HtmlTextWriterTag.Div);
                 //Add Expand/Collapse Image
                 writer.AddStyleAttribute(HtmlTextWriterStyle.Width, "17px");
